@@ -49,6 +49,7 @@ public class Create_Chain : MonoBehaviour {
 			for (int j=0; j<fsms.Length; j++) {
 				if (fsms[j].FsmName == "Listen_to_Collissions") {
 					fsms[j].FsmVariables.GetFsmString("str_type").Value = "Type_B";
+					obj.tag = "Type_B";
 					fsms[j].FsmVariables.GetFsmString("str_y").Value = type_y;
 					fsms[j].FsmVariables.GetFsmString("str_x").Value = type_x;
 					fsms[j].FsmVariables.GetFsmString("str_o").Value = type_o;
@@ -77,6 +78,7 @@ public class Create_Chain : MonoBehaviour {
 			for (int j=0; j<fsms.Length; j++) {
 				if (fsms[j].FsmName == "Listen_to_Collissions") {
 					fsms[j].FsmVariables.GetFsmString("str_type").Value = "Type_C";
+					obj.tag = "Type_C";
 					fsms[j].FsmVariables.GetFsmString("str_y").Value = type_y;
 					fsms[j].FsmVariables.GetFsmString("str_x").Value = type_x;
 					fsms[j].FsmVariables.GetFsmString("str_o").Value = type_o;
@@ -101,6 +103,7 @@ public class Create_Chain : MonoBehaviour {
 			for (int j=0; j<fsms.Length; j++) {
 				if (fsms[j].FsmName == "Listen_to_Collissions") {
 					fsms[j].FsmVariables.GetFsmString("str_type").Value = "Type_D";
+					obj.tag = "Type_D";
 					fsms[j].FsmVariables.GetFsmString("str_y").Value = type_y;
 					fsms[j].FsmVariables.GetFsmString("str_x").Value = type_x;
 					fsms[j].FsmVariables.GetFsmString("str_o").Value = type_o;
@@ -125,6 +128,7 @@ public class Create_Chain : MonoBehaviour {
 			for (int j=0; j<fsms.Length; j++) {
 				if (fsms[j].FsmName == "Listen_to_Collissions") {
 					fsms[j].FsmVariables.GetFsmString("str_type").Value = "Type_E";
+					obj.tag = "Type_E";
 					fsms[j].FsmVariables.GetFsmString("str_y").Value = type_y;
 					fsms[j].FsmVariables.GetFsmString("str_x").Value = type_x;
 					fsms[j].FsmVariables.GetFsmString("str_o").Value = type_o;
@@ -149,6 +153,7 @@ public class Create_Chain : MonoBehaviour {
 			for (int j=0; j<fsms.Length; j++) {
 				if (fsms[j].FsmName == "Listen_to_Collissions") {
 					fsms[j].FsmVariables.GetFsmString("str_type").Value = "Type_A";
+					obj.tag = "Type_A";
 					fsms[j].FsmVariables.GetFsmString("str_y").Value = type_y;
 					fsms[j].FsmVariables.GetFsmString("str_x").Value = type_x;
 					fsms[j].FsmVariables.GetFsmString("str_o").Value = type_o;
@@ -310,6 +315,7 @@ public class Create_Chain : MonoBehaviour {
 		for (int j=0; j<fsms.Length; j++) {
 			if (fsms[j].FsmName == "Listen_to_Collissions") {
 				fsms[j].FsmVariables.GetFsmString("str_type").Value = type;
+				obj.tag = type;
 				fsms[j].FsmVariables.GetFsmString("str_y").Value = type_y;
 				fsms[j].FsmVariables.GetFsmString("str_x").Value = type_x;
 				fsms[j].FsmVariables.GetFsmString("str_o").Value = type_o;
