@@ -287,19 +287,19 @@ public class Create_Chain : MonoBehaviour {
 		string type = string.Empty;
 		if (rand < fa) {
 			type = "Type_A";
-			index = 0;
+			index = 4;
 		} else if (rand < fa+fe) {
 			type = "Type_B";
-			index = 1;
+			index = 0;
 		} else if (rand < fa+fe+fi) {
 			type = "Type_C";
-			index = 2;
+			index = 1;
 		} else if (rand < fa+fe+fi+fo) {
 			type = "Type_D";
-			index = 3;
+			index = 2;
 		} else {
 			type = "Type_E";
-			index = 4;
+			index = 3;
 		}
 		// Rotates the base roles index times to produce the chosen species' chain.
 		for (int i=0; i<index; i++) {

@@ -18,12 +18,28 @@ public class RoundTests : SceneTest {
 		Assert.Equal(25, insects.Length);
 		Assert.All(Species, s => Assert.Equal(5, GameObject.FindGameObjectsWithTag(s).Length));
 		Assert.All(insects, o => Assert.Equal(o.tag, Chain(o).GetFsmString("str_x").Value));
-		Assert.Equal(25, insects.Select(o => o.transform.position.ToString()).Distinct().Count());
+		Assert.Equal(25, insects.Select(o => o.transform.position).Distinct().Count());
 		for (int i=0; i<4; i++) {
 			GameObject player = Assert.Single(insects, o => o.name == "P" + (i + 1));
 			Assert.Equal(player.name, player.GetComponents<PlayMakerFSM>()[0].FsmVariables.GetFsmString("str_player").Value);
 			Assert.Equal((PlayerIndex)i, player.GetComponent<LideSpan>().index);
 			Assert.Equal((PlayerIndex)i, player.GetComponent<XInputController>().playerIndex);
+		}
+	}
+
+	[Fact]
+	public void CreateUnitGivesTheDrawnSpeciesItsOwnChainOnAFreeSlot () {
+		Create_Chain chain = StartRound();
+		for (int n=0; n<3; n++) {
+			GameObject[] before = Insects();
+			chain.CreateUnit();
+			GameObject unit = Assert.Single(Insects().Except(before));
+			Assert.Equal(unit.tag, Chain(unit).GetFsmString("str_type").Value);
+			Assert.Equal(unit.tag, Chain(unit).GetFsmString("str_x").Value);
+			GameObject kin = before.First(o => o.tag == unit.tag);
+			Assert.All(new[] { "str_y", "str_z", "str_o", "str_w" },
+				role => Assert.Equal(Chain(kin).GetFsmString(role).Value, Chain(unit).GetFsmString(role).Value));
+			Assert.DoesNotContain(unit.transform.position, before.Select(o => o.transform.position));
 		}
 	}
 
