@@ -70,9 +70,9 @@ public class ArtificialInteligence : MonoBehaviour {
 					type_w = fsms[i].FsmVariables.GetFsmString("str_w").Value;
 					type_y = fsms[i].FsmVariables.GetFsmString("str_y").Value;
 					type_o = fsms[i].FsmVariables.GetFsmString("str_o").Value;
-					know_z = fsms[i].FsmVariables.GetFsmBool("know_z").Value;
-					know_w = fsms[i].FsmVariables.GetFsmBool("know_w").Value;
-					know_o = fsms[i].FsmVariables.GetFsmBool("know_o").Value;
+					know_z = fsms[i].FsmVariables.GetFsmBool("bool_know_z").Value;
+					know_w = fsms[i].FsmVariables.GetFsmBool("bool_know_w").Value;
+					know_o = fsms[i].FsmVariables.GetFsmBool("bool_know_o").Value;
 				}
 			}
 
