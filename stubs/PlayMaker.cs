@@ -2,11 +2,12 @@
 // graphs are editor assets and are not rebuilt. An FSM holds its name and variables and keeps the
 // events it was sent, in order, for the host to read.
 using System.Collections.Generic;
+using HutongGames.PlayMaker;
 using UnityEngine;
 
 public class PlayMakerFSM : MonoBehaviour {
 	public string FsmName;
-	public HutongGames.PlayMaker.FsmVariables FsmVariables = new HutongGames.PlayMaker.FsmVariables();
+	public FsmVariables FsmVariables = new FsmVariables();
 	public List<string> events = new List<string>();
 
 	public void SendEvent (string fsmEventName) {
