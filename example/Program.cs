@@ -10,10 +10,10 @@ GameObject[] Insects () => species.SelectMany(GameObject.FindGameObjectsWithTag)
 FsmVariables Chain (GameObject insect) => insect.GetComponents<PlayMakerFSM>()[1].FsmVariables;
 
 // 1. The scene.
-new GameObject("Game").AddComponent<Erase_Insects>();
+Erase_Insects eraser = new GameObject("Game").AddComponent<Erase_Insects>();
 GameObject bugs = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Bugs"));
 FsmVariables.GlobalVariables.GetFsmBool("bool_isGame").Value = true;
-Console.WriteLine("1. scene: " + GameObject.Find("Game").name + ", " + bugs.name + ", bool_isGame " + FsmVariables.GlobalVariables.GetFsmBool("bool_isGame").Value);
+Console.WriteLine("1. scene: " + eraser.gameObject.name + ", " + bugs.name + ", bool_isGame " + FsmVariables.GlobalVariables.GetFsmBool("bool_isGame").Value);
 
 // 2. Start a round.
 bugs.GetComponent<Create_Chain>().CreateGame();
@@ -66,6 +66,6 @@ GameObject unit = Insects().Except(before).Single();
 Console.WriteLine("7. new " + unit.tag + ": " + string.Join(", ", new[] { "str_y", "str_x", "str_z", "str_o", "str_w" }.Select(v => v + " " + Chain(unit).GetFsmString(v).Value)));
 
 // 8. Clear the round.
-GameObject.Find("Game").GetComponent<Erase_Insects>().EraseInsects();
+eraser.EraseInsects();
 Engine.Frame(0.1f);
 Console.WriteLine("8. insects left " + Insects().Length + ", Bugs clone in the scene " + (GameObject.Find("Bugs(Clone)") != null));
