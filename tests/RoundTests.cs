@@ -30,13 +30,22 @@ public class RoundTests : SceneTest {
 	[Fact]
 	public void CreateUnitGivesTheDrawnSpeciesItsOwnChainOnAFreeSlot () {
 		Create_Chain chain = StartRound();
+		GameObject[] round = Insects();
+		// A species that has died out is drawn first.
+		foreach (GameObject insect in GameObject.FindGameObjectsWithTag("Type_A")) {
+			UnityEngine.Object.Destroy(insect);
+		}
+		Engine.Frame(0.1f);
 		for (int n=0; n<3; n++) {
 			GameObject[] before = Insects();
 			chain.CreateUnit();
 			GameObject unit = Assert.Single(Insects().Except(before));
+			if (n == 0) {
+				Assert.Equal("Type_A", unit.tag);
+			}
 			Assert.Equal(unit.tag, Chain(unit).GetFsmString("str_type").Value);
 			Assert.Equal(unit.tag, Chain(unit).GetFsmString("str_x").Value);
-			GameObject kin = before.First(o => o.tag == unit.tag);
+			GameObject kin = round.First(o => o.tag == unit.tag);
 			Assert.All(new[] { "str_y", "str_z", "str_o", "str_w" },
 				role => Assert.Equal(Chain(kin).GetFsmString(role).Value, Chain(unit).GetFsmString(role).Value));
 			Assert.DoesNotContain(unit.transform.position, before.Select(o => o.transform.position));
