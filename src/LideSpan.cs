@@ -27,9 +27,9 @@ public class LideSpan : MonoBehaviour {
 				fsms[1].FsmVariables.GetFsmInt("im_alive").Value = 0;
 				fsms[1].SendEvent("DIE");
 			} else {
-				// The rumble strength is 1 - remaining/10: 0.5 with 5 s left, and nearly 1 just
-				// before death.
-				XInputDotNetPure.GamePad.SetVibration(index,0f,1f-cronometer/10f);
+				// The rumble strength is 1 - remaining/10, and none while more than 10 s are left:
+				// 0.5 with 5 s left, and nearly 1 just before death.
+				XInputDotNetPure.GamePad.SetVibration(index,0f,System.Math.Max(0f,1f-cronometer/10f));
 			}
 		} else {
 			XInputDotNetPure.GamePad.SetVibration(index,0f,0f);
