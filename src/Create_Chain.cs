@@ -277,14 +277,14 @@ public class Create_Chain : MonoBehaviour {
 		fo = 1/fo;
 		fu = 1/fu;
 		total = fa+fe+fi+fo+fu;
-		// A species with no live insects has an infinite inverse: the species that died out share
-		// the whole draw.
-		if (float.IsInfinity(total)) {
-			fa = float.IsInfinity(fa) ? 1 : 0;
-			fe = float.IsInfinity(fe) ? 1 : 0;
-			fi = float.IsInfinity(fi) ? 1 : 0;
-			fo = float.IsInfinity(fo) ? 1 : 0;
-			fu = float.IsInfinity(fu) ? 1 : 0;
+		// A species with no live insects has an infinite inverse, and with no insect left at all
+		// every inverse is NaN: the species that died out share the whole draw.
+		if (float.IsInfinity(total) || float.IsNaN(total)) {
+			fa = float.IsInfinity(fa) || float.IsNaN(fa) ? 1 : 0;
+			fe = float.IsInfinity(fe) || float.IsNaN(fe) ? 1 : 0;
+			fi = float.IsInfinity(fi) || float.IsNaN(fi) ? 1 : 0;
+			fo = float.IsInfinity(fo) || float.IsNaN(fo) ? 1 : 0;
+			fu = float.IsInfinity(fu) || float.IsNaN(fu) ? 1 : 0;
 			total = fa+fe+fi+fo+fu;
 		}
 		fa /= total;
