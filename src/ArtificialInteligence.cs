@@ -56,11 +56,10 @@ public class ArtificialInteligence : MonoBehaviour {
 	public Vector3 TresIncognitas (string str_species, GameObject me) {
 		Vector3 v = new Vector3();
 		if (FsmVariables.GlobalVariables.GetFsmBool("bool_isGame").Value) {
-			List<GameObject> enemies = new List<GameObject>();
 			List<float> distances = new List<float>();
 			List<Vector3> positions = new List<Vector3>();
-			List<int> delta = new List<int>();
-			float inverseDistance = 0;
+			List<int> friendOrFoe = new List<int>();
+			float totalDistance = 0;
 			Vector3 mypos = me.gameObject.transform.position;
 
 			PlayMakerFSM[] fsms = me.GetComponents<PlayMakerFSM>();
@@ -77,19 +76,18 @@ public class ArtificialInteligence : MonoBehaviour {
 			}
 
 			// Each species block skips the insect's own species and keeps only insects closer than
-			// 3 units. The distances, delta and positions lists stay index-aligned, one entry per
-			// candidate.
+			// 3 units. The distances, friendOrFoe and positions lists stay index-aligned, one entry
+			// per candidate.
 			GameObject[] others;
 			if (str_species != "Type_A") {
 				others = GameObject.FindGameObjectsWithTag("Type_A");
 				for(int i=0; i<others.Length; i++) {
 					float d = Vector3.Distance(mypos, others[i].transform.position);
 					if (d < 3) {
-						int b = FriendOrFoe("Type_A");
 						distances.Add(d);
-						delta.Add(b);
+						friendOrFoe.Add(FriendOrFoe("Type_A"));
 						positions.Add(others[i].transform.position);
-						inverseDistance += d;
+						totalDistance += d;
 					}
 				}
 			}
@@ -98,11 +96,10 @@ public class ArtificialInteligence : MonoBehaviour {
 				for(int i=0; i<others.Length; i++) {
 					float d = Vector3.Distance(mypos, others[i].transform.position);
 					if (d < 3) {
-						int b = FriendOrFoe("Type_B");
 						distances.Add(d);
-						delta.Add(b);
+						friendOrFoe.Add(FriendOrFoe("Type_B"));
 						positions.Add(others[i].transform.position);
-						inverseDistance += d;
+						totalDistance += d;
 					}
 				}
 			}
@@ -111,11 +108,10 @@ public class ArtificialInteligence : MonoBehaviour {
 				for(int i=0; i<others.Length; i++) {
 					float d = Vector3.Distance(mypos, others[i].transform.position);
 					if (d < 3) {
-						int b = FriendOrFoe("Type_C");
 						distances.Add(d);
-						delta.Add(b);
+						friendOrFoe.Add(FriendOrFoe("Type_C"));
 						positions.Add(others[i].transform.position);
-						inverseDistance += d;
+						totalDistance += d;
 					}
 				}
 			}
@@ -124,11 +120,10 @@ public class ArtificialInteligence : MonoBehaviour {
 				for(int i=0; i<others.Length; i++) {
 					float d = Vector3.Distance(mypos, others[i].transform.position);
 					if (d < 3) {
-						int b = FriendOrFoe("Type_D");
 						distances.Add(d);
-						delta.Add(b);
+						friendOrFoe.Add(FriendOrFoe("Type_D"));
 						positions.Add(others[i].transform.position);
-						inverseDistance += d;
+						totalDistance += d;
 					}
 				}
 			}
@@ -137,11 +132,10 @@ public class ArtificialInteligence : MonoBehaviour {
 				for(int i=0; i<others.Length; i++) {
 					float d = Vector3.Distance(mypos, others[i].transform.position);
 					if (d < 3) {
-						int b = FriendOrFoe("Type_E");
 						distances.Add(d);
-						delta.Add(b);
+						friendOrFoe.Add(FriendOrFoe("Type_E"));
 						positions.Add(others[i].transform.position);
-						inverseDistance += d;
+						totalDistance += d;
 					}
 				}
 			}
@@ -149,18 +143,18 @@ public class ArtificialInteligence : MonoBehaviour {
 			// to 1. For example, distances 1 and 3 give shares 0.25 and 0.75.
 			List<float> weigthedDistances = new List<float>();
 			for (int i=0; i<positions.Count; i++) {
-				weigthedDistances.Add(distances[i]/inverseDistance);
+				weigthedDistances.Add(distances[i]/totalDistance);
 			}
 			// Roulette pick: the cumulative shares are walked until the random draw falls below
 			// one, and that candidate is chosen.
 			float result = Random.Range(0f,1f);
-			float testingFutureResult = 0;
+			float cumulativeShare = 0;
 			for(int i=0; i<positions.Count; i++) {
-				if (result < (testingFutureResult+weigthedDistances[i])) {
+				if (result < (cumulativeShare+weigthedDistances[i])) {
 					Vector3 interestOn = positions[i];
-					if (delta[i] == 1) {
+					if (friendOrFoe[i] == 1) {
 						v = (mypos-interestOn);
-					} else if (delta[i] == 2) {
+					} else if (friendOrFoe[i] == 2) {
 						v = (interestOn-mypos);
 					} else {
 						float r = Random.Range(0f,1f);
@@ -171,10 +165,9 @@ public class ArtificialInteligence : MonoBehaviour {
 						}
 					}
 					v.Normalize();
-					v *= 1;
 					break;
 				}
-				testingFutureResult += weigthedDistances[i];
+				cumulativeShare += weigthedDistances[i];
 			}
 			// With nobody in range, the vector is mypos normalized, which points away from the
 			// world origin.
@@ -222,18 +215,18 @@ public class ArtificialInteligence : MonoBehaviour {
 	/// this insect's str_z or str_o.
 	/// </summary>
 	void TellTheOthers (string kin, string prey) {
-		bool a = false;
-		bool b = false;
+		bool preyIsZ = false;
+		bool preyIsO = false;
 		PlayMakerFSM[] fsms = GetComponents<PlayMakerFSM>();
 		for (int i=0; i<fsms.Length; i++) {
 			if (fsms[i].FsmName == "Listen_to_Collissions") {
 				string str_z = fsms[i].FsmVariables.GetFsmString("str_z").Value;
 				string str_o = fsms[i].FsmVariables.GetFsmString("str_o").Value;
 				if (str_z == prey) {
-					a = true;
+					preyIsZ = true;
 				}
 				if (str_o == prey) {
-					b = true;
+					preyIsO = true;
 				}
 			}
 		}
@@ -246,10 +239,10 @@ public class ArtificialInteligence : MonoBehaviour {
 			if (d < 3) {
 				for (int f=0; f<fsm.Length; f++) {
 					if (fsm[f].FsmName == "Listen_to_Collissions") {
-						if (a) {
+						if (preyIsZ) {
 						fsm[f].FsmVariables.GetFsmBool("bool_know_z").Value = true;
 						}
-						if (b) {
+						if (preyIsO) {
 							fsm[f].FsmVariables.GetFsmBool("bool_know_o").Value = true;
 						}
 					}
