@@ -260,51 +260,51 @@ public class Create_Chain : MonoBehaviour {
 	/// for each of the others.
 	/// </summary>
 	public void CreateUnit() {
-		float aa = GameObject.FindGameObjectsWithTag("Type_A").Length;
-		float ee = GameObject.FindGameObjectsWithTag("Type_B").Length;
-		float ii = GameObject.FindGameObjectsWithTag("Type_C").Length;
-		float oo = GameObject.FindGameObjectsWithTag("Type_D").Length;
-		float uu = GameObject.FindGameObjectsWithTag("Type_E").Length;
-		float total = aa + ee + ii + oo + uu;
-		float fa = aa/total;
-		float fe = ee/total;
-		float fi = ii/total;
-		float fo = oo/total;
-		float fu = uu/total;
-		fa = 1/fa;
-		fe = 1/fe;
-		fi = 1/fi;
-		fo = 1/fo;
-		fu = 1/fu;
-		total = fa+fe+fi+fo+fu;
+		float countA = GameObject.FindGameObjectsWithTag("Type_A").Length;
+		float countB = GameObject.FindGameObjectsWithTag("Type_B").Length;
+		float countC = GameObject.FindGameObjectsWithTag("Type_C").Length;
+		float countD = GameObject.FindGameObjectsWithTag("Type_D").Length;
+		float countE = GameObject.FindGameObjectsWithTag("Type_E").Length;
+		float total = countA + countB + countC + countD + countE;
+		float shareA = countA/total;
+		float shareB = countB/total;
+		float shareC = countC/total;
+		float shareD = countD/total;
+		float shareE = countE/total;
+		shareA = 1/shareA;
+		shareB = 1/shareB;
+		shareC = 1/shareC;
+		shareD = 1/shareD;
+		shareE = 1/shareE;
+		total = shareA+shareB+shareC+shareD+shareE;
 		// A species with no live insects has an infinite inverse, and with no insect left at all
 		// every inverse is NaN: the species that died out share the whole draw.
 		if (float.IsInfinity(total) || float.IsNaN(total)) {
-			fa = float.IsInfinity(fa) || float.IsNaN(fa) ? 1 : 0;
-			fe = float.IsInfinity(fe) || float.IsNaN(fe) ? 1 : 0;
-			fi = float.IsInfinity(fi) || float.IsNaN(fi) ? 1 : 0;
-			fo = float.IsInfinity(fo) || float.IsNaN(fo) ? 1 : 0;
-			fu = float.IsInfinity(fu) || float.IsNaN(fu) ? 1 : 0;
-			total = fa+fe+fi+fo+fu;
+			shareA = float.IsInfinity(shareA) || float.IsNaN(shareA) ? 1 : 0;
+			shareB = float.IsInfinity(shareB) || float.IsNaN(shareB) ? 1 : 0;
+			shareC = float.IsInfinity(shareC) || float.IsNaN(shareC) ? 1 : 0;
+			shareD = float.IsInfinity(shareD) || float.IsNaN(shareD) ? 1 : 0;
+			shareE = float.IsInfinity(shareE) || float.IsNaN(shareE) ? 1 : 0;
+			total = shareA+shareB+shareC+shareD+shareE;
 		}
-		fa /= total;
-		fe /= total;
-		fi /= total;
-		fo /= total;
-		fu /= total;
+		shareA /= total;
+		shareB /= total;
+		shareC /= total;
+		shareD /= total;
+		shareE /= total;
 		float rand = Random.Range(0f,1f);
 		int index = 0;
 		string type = string.Empty;
-		if (rand < fa) {
+		if (rand < shareA) {
 			type = "Type_A";
 			index = 4;
-		} else if (rand < fa+fe) {
+		} else if (rand < shareA+shareB) {
 			type = "Type_B";
 			index = 0;
-		} else if (rand < fa+fe+fi) {
+		} else if (rand < shareA+shareB+shareC) {
 			type = "Type_C";
 			index = 1;
-		} else if (rand < fa+fe+fi+fo) {
+		} else if (rand < shareA+shareB+shareC+shareD) {
 			type = "Type_D";
 			index = 2;
 		} else {
